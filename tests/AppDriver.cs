@@ -32,13 +32,13 @@ namespace Vallador.Tests
         readonly StringWriter output = new StringWriter();
         readonly TextWriter console = Console.Out;
 
-        public AppDriver(string cameraFrame = null)
+        public AppDriver(string cameraFrame = null, string dataFile = null)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/Mobile_Information_Service.asmx";
             probe.Stop();
-            service = new Service(url, Path.Combine(AppContext.BaseDirectory, "orders.xml"), Outbox);
+            service = new Service(url, dataFile ?? Path.Combine(AppContext.BaseDirectory, "orders.xml"), Outbox);
             service.Start();
             Environment.SetEnvironmentVariable("VALLADOR_SERVICE_URL", url);
             Environment.SetEnvironmentVariable("VALLADOR_CAMERA", cameraFrame);

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Vallador.Forms;
 using Xunit;
 
@@ -42,6 +44,27 @@ namespace Vallador.Tests
             {
                 app.Choose("I & M Manuals");
                 Assert.Contains("Browser: http://www.lorriria.example/manuals", app.Output);
+            }
+        }
+
+        [Fact]
+        public void ManualsFallBackToTheDefaultSiteWhenTheServiceGivesNone()
+        {
+            string dataFile = Path.GetTempFileName();
+            try
+            {
+                XDocument data = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "orders.xml"));
+                data.Root.Element("IandMURI").Remove();
+                data.Save(dataFile);
+                using (AppDriver app = new AppDriver(null, dataFile))
+                {
+                    app.Choose("I & M Manuals");
+                    Assert.Contains("Browser: http://www.lorriria.example/", app.Output);
+                }
+            }
+            finally
+            {
+                File.Delete(dataFile);
             }
         }
 

@@ -35,8 +35,8 @@ namespace Vallador.Forms
                 ManualsURI = "";
             }
 
-            // Both an empty result and a failed lookup fall back to the default site.
-            if (ManualsURI == "")
+            // An empty or missing result and a failed lookup fall back to the default site.
+            if (string.IsNullOrEmpty(ManualsURI))
             {
                 ManualsURI = "http://www.lorriria.example";
             }
