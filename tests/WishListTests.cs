@@ -71,6 +71,9 @@ namespace Vallador.Tests
                 Assert.Equal("123456", saved.FO);
                 Assert.Equal(3, saved.OrderQty);
                 Assert.Contains("Notice: B-1982 Added to your Wish List.", app.Output);
+
+                AddToWishList(page, "2");
+                Assert.Equal(5, Assert.Single(SavedWishList().Items).OrderQty);
             }
         }
 
@@ -151,6 +154,7 @@ namespace Vallador.Tests
                 Assert.Contains("\"Factory Order Number\",\"Lorriria Part Number\",\"Part Description\"", message);
                 Assert.Contains("\"123456\",=\"B-1982\",\"1.9\"\" Steel Roller\",\"EA\",\"3\",\"52\",\"6\"", message);
                 Assert.Contains("\"654321\",=\"BT-1825\",", message);
+                Assert.Contains("Notice: Wish List sent to owner@example.com", app.Output);
                 Assert.Same(wishList, app.Top);
             }
         }
