@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Vallador.Controls;
 using Vallador.DataModels;
 using Vallador.Forms;
@@ -93,6 +96,28 @@ namespace Vallador.Tests
                 Search(app, "999999");
 
                 Assert.IsType<frmMainMenu>(app.Top);
+            }
+        }
+
+        [Fact]
+        public void AnOrderThatCannotBeReadIsReported()
+        {
+            string dataFile = Path.GetTempFileName();
+            try
+            {
+                XDocument data = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "orders.xml"));
+                data.Root.Element("FOData").Element("PartData").Element("Part").Element("QtyOnOrder").Value = "";
+                data.Save(dataFile);
+                using (AppDriver app = new AppDriver(null, dataFile))
+                {
+                    Search(app, "123456");
+
+                    Assert.Equal(new[] { "Unable to load order" }, app.Alerts);
+                }
+            }
+            finally
+            {
+                File.Delete(dataFile);
             }
         }
     }

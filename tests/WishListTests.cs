@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
 using Vallador.DataModels;
 using Vallador.Forms;
@@ -156,6 +158,51 @@ namespace Vallador.Tests
                 Assert.Contains("\"654321\",=\"BT-1825\",", message);
                 Assert.Contains("Notice: Wish List sent to owner@example.com", app.Output);
                 Assert.Same(wishList, app.Top);
+            }
+        }
+
+        [Fact]
+        public void FractionalQuantitiesKeepTheirValueOnACommaDecimalDevice()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (AppDriver app = new AppDriver())
+                {
+                    OrderSearchTests.Search(app, "123456");
+                    app.Top.FindByName<ListView>("lvPartList").NotifyRowTapped(1, null);
+                    frmPartInfo page = Assert.IsType<frmPartInfo>(app.Top);
+                    Assert.Equal("12,5", page.FindByName<Label>("lblOrderQty").Text);
+                    AddToWishList(page, "2,5");
+
+                    CartItem saved = Assert.Single(SavedWishList().Items);
+                    Assert.Equal(2.5, saved.OrderQty);
+                    Assert.Equal(12.5, saved.QtyOnOrder);
+
+                    page.Navigation.PopToRootAsync();
+                    app.Choose("Wish List");
+                    ((frmWishList)app.Top).Children[0].FindByName<ListView>("lstPartList").NotifyRowTapped(0, null);
+                    Assert.Equal("2,5", app.Top.FindByName<Label>("lblQtyWishList").Text);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void AWishListThatCannotBeReadIsReported()
+        {
+            using (AppDriver app = new AppDriver())
+            {
+                frmPartInfo page = OpenFirstPart(app);
+                IsolatedStorageFile.GetUserStoreForApplication().CreateFile("Wish List.xml").Dispose();
+                AddToWishList(page, "3");
+
+                Assert.Equal(new[] { "Unable to save" }, app.Alerts);
+                Assert.DoesNotContain("Added to your Wish List", app.Output);
             }
         }
     }

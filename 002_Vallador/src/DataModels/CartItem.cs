@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Linq;
 using System.IO;
 using System.Xml;
@@ -168,7 +169,7 @@ namespace Vallador.DataModels
                                 d = 0;
                                 // An unparsable quantity is stored as 0 rather than failing the
                                 // whole load.
-                                if (Double.TryParse(word.Value, out d))
+                                if (Double.TryParse(word.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                                 {
                                     this._QtyOnOrder = d;
                                 }
@@ -179,7 +180,7 @@ namespace Vallador.DataModels
                                 break;
                             case "OrderQty":
                                 d = 0;
-                                if (Double.TryParse(word.Value, out d))
+                                if (Double.TryParse(word.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                                 {
                                     this._OrderQty = d;
                                 }

@@ -297,9 +297,9 @@ namespace Vallador.DataModels
                 }
                 catch (Exception ex)
                 {
-                    // Errors are only written to the console; fields set before the failure
-                    // remain, so the object can be partly filled.
+                    // Errors are written to the console and passed on to the caller.
                     Console.WriteLine(ex.Message + "|" + ex.InnerException?.Message);
+                    throw;
                 }
             }
         }

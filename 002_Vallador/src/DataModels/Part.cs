@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
@@ -166,8 +167,7 @@ namespace Vallador.DataModels
                     objWriter.WriteStartElement("Part");
 
                     objWriter.WriteStartElement("PartNumber");
-                    // Writing a null string value throws inside the try, which makes the whole
-                    // getter return null; every string field must be set first.
+                    // A null string value is written as an empty element.
                     objWriter.WriteValue(_PartNumber);
                     objWriter.WriteEndElement();
 
@@ -238,10 +238,9 @@ namespace Vallador.DataModels
                                 break;
                             case "QtyOnOrder":
                                 tempDouble = 0;
-                                // TryParse uses the current culture, so "52.5" written invariantly
-                                // can misparse on a comma-decimal device; unparsable text becomes
-                                // 0.
-                                if (double.TryParse(xmlField.Value, out tempDouble))
+                                // Read invariantly, as the XML getter writes it; unparsable text
+                                // becomes 0.
+                                if (double.TryParse(xmlField.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out tempDouble))
                                 {
                                     _QtyOnOrder = tempDouble;
                                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Globalization;
 using System.Xml.Linq;
 using System.Xml;
 using System.IO;
@@ -86,9 +87,9 @@ public class Parts
                         foreach (XElement partElement in element.Elements())
                         {
                             tempPart = new Part();
-                            // Nodes() is cast to XElement, so a text or comment node directly
-                            // under a part element throws InvalidCastException.
-                            foreach (XElement partChildElement in partElement.Nodes())
+                            // Only element children are read, so whitespace or a comment under
+                            // a part element is skipped.
+                            foreach (XElement partChildElement in partElement.Elements())
                             {
                                 switch (partChildElement.Name.LocalName)
                                 {
@@ -99,7 +100,7 @@ public class Parts
                                         tempPart.Description = partChildElement.Value;
                                         break;
                                     case "QtyOnOrder":
-                                        tempPart.QtyOnOrder = Convert.ToDouble(partChildElement.Value);
+                                        tempPart.QtyOnOrder = Convert.ToDouble(partChildElement.Value, CultureInfo.InvariantCulture);
                                         break;
                                     case "RecommendedSpare":
                                         tempPart.RecommendedSpare = partChildElement.Value;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Collections.ObjectModel;
 using System.Xml.Linq;
@@ -200,9 +201,8 @@ namespace Vallador.DataModels
                                 newItem.Description = childElement.Value;
                                 break;
                             case "OrderQty":
-                                // Current-culture parsing of values the XML getter wrote
-                                // invariantly; a comma-decimal device may misread or throw.
-                                newItem.OrderQty = Convert.ToDouble(childElement.Value);
+                                // Read invariantly, as the XML getter writes them.
+                                newItem.OrderQty = Convert.ToDouble(childElement.Value, CultureInfo.InvariantCulture);
                                 break;
                             case "UnitPrice":
                                 newItem.UnitPrice = childElement.Value;
@@ -211,7 +211,7 @@ namespace Vallador.DataModels
                                 newItem.FO = childElement.Value;
                                 break;
                             case "QtyOnOrder":
-                                newItem.QtyOnOrder = Convert.ToDouble(childElement.Value);
+                                newItem.QtyOnOrder = Convert.ToDouble(childElement.Value, CultureInfo.InvariantCulture);
                                 break;
                             case "RecommendedSpare":
                                 newItem.RecommendedSpare = childElement.Value;
@@ -358,8 +358,8 @@ namespace Vallador.DataModels
                             objWriter.WriteEndElement();
 
                             objWriter.WriteStartElement("UoM");
-                            // A null unit of measure or recommended spare throws here and makes
-                            // the whole getter return null.
+                            // A null unit of measure or recommended spare is written as an
+                            // empty element.
                             objWriter.WriteValue(part.UnitOfMeasure);
                             objWriter.WriteEndElement();
 
@@ -407,6 +407,14 @@ namespace Vallador.DataModels
             IsolatedStorageFile myIsolatedStorageFile = IsolatedStorageFile.GetUserStoreForApplication();
             string fileName = "Wish List.xml";
 
+            // Written out before the saved file is touched, so a list that cannot be written
+            // keeps the last saved one.
+            XMLString = this.XML;
+            if (XMLString == null)
+            {
+                throw new InvalidOperationException("The Wish List could not be written.");
+            }
+
             if (myIsolatedStorageFile.FileExists(fileName))
             {
                 myIsolatedStorageFile.DeleteFile(fileName);
@@ -414,9 +422,6 @@ namespace Vallador.DataModels
 
             IsolatedStorageFileStream myIsolatedStorageFileStream = myIsolatedStorageFile.CreateFile(fileName);
             streamWriter = new StreamWriter(myIsolatedStorageFileStream);
-
-            // If XML returns null, Write writes nothing and the saved file ends up empty.
-            XMLString = this.XML;
 
             streamWriter.Write(XMLString);
 

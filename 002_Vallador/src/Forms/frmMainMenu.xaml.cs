@@ -95,7 +95,9 @@ namespace Vallador.Forms
 
                 if (string.IsNullOrEmpty(OrderNumber))
                 {
-                    DisplayAlert("Invalid QR Code", "Not a Valid Lorriria Conveyor QR Code", "OK");
+                    // The continuation may not run on the UI thread, so the alert is marshalled
+                    // to the main thread.
+                    Device.BeginInvokeOnMainThread(() => DisplayAlert("Invalid QR Code", "Not a Valid Lorriria Conveyor QR Code", "OK"));
                 }
                 else
                 {
@@ -142,8 +144,8 @@ namespace Vallador.Forms
                 HandleListViewSelectionAsync(sender, e);
             } else
             {
-                DisplayAlert("Unable to connect to network.  Please connect to a network and try again."
-                           , "Unable to connect"
+                DisplayAlert("Unable to connect"
+                           , "Unable to connect to network.  Please connect to a network and try again."
                            , "OK");
             }
         }

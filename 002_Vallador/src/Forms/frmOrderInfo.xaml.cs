@@ -32,8 +32,8 @@ namespace Vallador.Forms
         }
 
         /// <summary>
-        /// Calls OnAppearing and then loads the data; exceptions are swallowed, so a failed load
-        /// leaves the labels blank.
+        /// Calls OnAppearing and then loads the data; a failed load shows an alert and leaves the
+        /// labels blank.
         /// </summary>
         public void CallOnAppearing()
         {
@@ -104,7 +104,7 @@ namespace Vallador.Forms
             }
             catch (Exception ex)
             {
-
+                DisplayAlert("Unable to load order", ex.Message, "OK");
             }
         }
 

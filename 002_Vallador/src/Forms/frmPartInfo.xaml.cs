@@ -180,10 +180,9 @@ namespace Vallador.Forms
 
 
             }
-            catch
+            catch (Exception ex)
             {
-               
-              
+                DisplayAlert("Unable to save", "Your Wish List could not be saved. " + ex.Message, "OK");
             }
 
 
