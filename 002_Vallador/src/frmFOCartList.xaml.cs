@@ -12,11 +12,11 @@ namespace Vallador
     {
         public ObservableCollection<string> Items { get; set; }
 
-        public frmFOCartList(PartsByFO Parts)
+        public frmFOCartList(PartsByFO FOParts)
         {
             InitializeComponent();
-            // Replaces the XAML Items binding; the list shows Parts.Items.
-            lstPartList.ItemsSource = Parts.Items;
+            // Replaces the XAML Items binding; the list shows FOParts.Items.
+            lstPartList.ItemsSource = FOParts.Items;
         }
 
 

@@ -27,7 +27,7 @@ namespace Vallador.Controls
                 }
                 else
                 {
-                    lblLineQty.Text = Convert.ToString(Item.Qty);
+                    lblLineQty.Text = Item.Qty;
                 }
 
 

@@ -119,16 +119,13 @@ namespace Vallador.DataModels
             get
             {
                 string returnValue = null;
-                double temp = 0;
-                returnValue = null;
                 if (UnitPrice == "0")
                 {
                     returnValue = "Call Lorriria for Pricing";
                 }
                 else
                 {
-                    temp = this.OrderQty * Convert.ToDouble(this.UnitPrice);
-                    returnValue = temp.ToString("$#,##0.00");
+                    returnValue = (this.OrderQty * Convert.ToDouble(this.UnitPrice)).ToString("$#,##0.00");
                 }
                 return returnValue;
             }
@@ -155,21 +152,20 @@ namespace Vallador.DataModels
                     // child names are ignored.
                     XDocument doc = XDocument.Load(XmlReader.Create(new StringReader(value), new XmlReaderSettings()));
                     double d;
-                    foreach (XElement word in doc.Elements().Elements())
+                    foreach (XElement element in doc.Elements().Elements())
                     {
-                        switch (word.Name.LocalName)
+                        switch (element.Name.LocalName)
                         {
                             case "PartNumber":
-                                this._PartNumber = word.Value;
+                                this._PartNumber = element.Value;
                                 break;
                             case "Description":
-                                this._Description = word.Value;
+                                this._Description = element.Value;
                                 break;
                             case "QtyOnOrder":
-                                d = 0;
                                 // An unparsable quantity is stored as 0 rather than failing the
                                 // whole load.
-                                if (Double.TryParse(word.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+                                if (Double.TryParse(element.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                                 {
                                     this._QtyOnOrder = d;
                                 }
@@ -179,8 +175,7 @@ namespace Vallador.DataModels
                                 }
                                 break;
                             case "OrderQty":
-                                d = 0;
-                                if (Double.TryParse(word.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+                                if (Double.TryParse(element.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                                 {
                                     this._OrderQty = d;
                                 }
@@ -190,19 +185,19 @@ namespace Vallador.DataModels
                                 }
                                 break;
                             case "RecommendedSpare":
-                                this._RecommendedSpare = word.Value;
+                                this._RecommendedSpare = element.Value;
                                 break;
                             case "UnitOfMeasure":
-                                this._UnitOfMeasure = word.Value;
+                                this._UnitOfMeasure = element.Value;
                                 break;
                             case "UnitPrice":
-                                this._UnitPrice = word.Value;
+                                this._UnitPrice = element.Value;
                                 break;
                             case "FO":
-                                this._FO = word.Value;
+                                this._FO = element.Value;
                                 break;
                             case "LeadTime":
-                                this._LeadTime = word.Value;
+                                this._LeadTime = element.Value;
                                 break;
                             default:
                                 break;

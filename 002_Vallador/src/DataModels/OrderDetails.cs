@@ -177,27 +177,25 @@ namespace Vallador.DataModels
             {
                 try
                 {
-                    string xmlContents = null;
-                    xmlContents = value;
-                    IEnumerable<XElement> words;
+                    IEnumerable<XElement> elements;
                     // The incoming string is decrypted with Cipher before parsing; plain XML will
                     // fail here and fall into the catch.
-                    XDocument xmlDoc = XDocument.Load(XmlReader.Create(new StringReader(new Cipher().Decrypt(xmlContents)), new XmlReaderSettings()));
-                    words = xmlDoc.Elements().Elements();
+                    XDocument xmlDoc = XDocument.Load(XmlReader.Create(new StringReader(new Cipher().Decrypt(value)), new XmlReaderSettings()));
+                    elements = xmlDoc.Elements().Elements();
 
                     // The line-item list is replaced before parsing, so a second load never
                     // appends to the first.
                     this._LineItems = new ObservableCollection<LineItem>();
 
-                    foreach (XElement word in words)
+                    foreach (XElement element in elements)
                     {
-                        if (word.Name.LocalName == "FO")
-                            this._FO = word.Value;
-                        else if (word.Name.LocalName == "OrderData")
+                        if (element.Name.LocalName == "FO")
+                            this._FO = element.Value;
+                        else if (element.Name.LocalName == "OrderData")
                         {
                             // Sections are matched by name; unknown sections and unknown fields
                             // inside known ones are skipped.
-                            foreach (XElement section in word.Elements())
+                            foreach (XElement section in element.Elements())
                             {
                                 IEnumerable<XElement> NodeElements = section.Elements();
                                 switch (section.Name.LocalName)
@@ -255,14 +253,14 @@ namespace Vallador.DataModels
 
                                         // Each child of LineItems becomes one LineItem, even if it
                                         // has none of the expected fields.
-                                        foreach (XElement Items in NodeElements)
+                                        foreach (XElement itemElement in NodeElements)
                                         {
-                                            IEnumerable<XElement> Item = Items.Elements();
+                                            IEnumerable<XElement> itemFields = itemElement.Elements();
                                             string sequence = string.Empty;
                                             string qty = string.Empty;
                                             string desc = string.Empty;
                                             string model = string.Empty;
-                                            foreach (XElement node in Item)
+                                            foreach (XElement node in itemFields)
                                             {
                                                 switch (node.Name.LocalName)
                                                 {

@@ -237,7 +237,6 @@ namespace Vallador.DataModels
                                 _Description = xmlField.Value;
                                 break;
                             case "QtyOnOrder":
-                                tempDouble = 0;
                                 // Read invariantly, as the XML getter writes it; unparsable text
                                 // becomes 0.
                                 if (double.TryParse(xmlField.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out tempDouble))

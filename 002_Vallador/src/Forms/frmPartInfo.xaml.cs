@@ -145,7 +145,7 @@ namespace Vallador.Forms
                             Title = "Notice",
                             Description = Msg
                         };
-                        var result = notificator.Notify(options);
+                        notificator.Notify(options);
 
                        
 
@@ -160,7 +160,7 @@ namespace Vallador.Forms
                             Title = "Notice",
                             Description = Msg
                         };
-                        var result = notificator.Notify(options);
+                        notificator.Notify(options);
                        
                     }
                 }
@@ -174,7 +174,7 @@ namespace Vallador.Forms
                         Title = "Notice",
                         Description = Msg
                     };
-                    var result = notificator.Notify(options);
+                    notificator.Notify(options);
                 }
 
 

@@ -30,7 +30,7 @@ namespace Vallador.Forms
                     Title = "Notice",
                     Description = "Wish List sent to " + txtEmail.Text
                 };
-                var result = notificator.Notify(options);
+                notificator.Notify(options);
 
                 Navigation.PopAsync();
             }

@@ -21,11 +21,11 @@ namespace Vallador.Forms
             LoadWishList();
         }
         
-        void AddTab(PartsByFO tabText)
+        void AddTab(PartsByFO FOParts)
         {
             // Each tab gets its own page bound to one FO's parts; the tab title is that FO number.
-            frmFOCartList FOCartList = new frmFOCartList(tabText);
-            FOCartList.Title = tabText.FO;
+            frmFOCartList FOCartList = new frmFOCartList(FOParts);
+            FOCartList.Title = FOParts.FO;
             Children.Add(FOCartList);
 
         }
